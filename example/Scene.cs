@@ -36,7 +36,6 @@ public static class Scene
         }
     }
 
-    // Reads "x y steps" (a press held for that many fixed steps) or "release steps".
     public static void Main()
     {
         PlayerController player = Build();

@@ -24,14 +24,6 @@ public class PlayerController : MonoBehaviour
 
     void FixedUpdate()
     {
-        // While airborne the character falls even with no joystick input, and moveDirection keeps
-        // its last horizontal part, so it drifts on the same way.
-        if (!controller.isGrounded)
-        {
-            moveDirection.y -= gravity * Time.deltaTime;
-            controller.Move(moveDirection * Time.deltaTime);
-        }
-
         // Angle in degrees, with 0 as straight up and positive to the right. A push at exactly
         // ±45, ±135 or ±180, or a force of 0.8 or less, matches no branch, so the character stays
         // put.
@@ -54,6 +46,13 @@ public class PlayerController : MonoBehaviour
                  (halfAngleOfCone > 135f && halfAngleOfCone < 180f && outputForce > 0.8f))   // DOWN operation
         {
             DownOperation();
+        }
+        // While airborne the character falls even with no joystick input, and moveDirection keeps
+        // its last horizontal part, so it drifts on the same way. The operations fall by themselves.
+        else if (!controller.isGrounded)
+        {
+            moveDirection.y -= gravity * Time.deltaTime;
+            controller.Move(moveDirection * Time.deltaTime);
         }
     }
 

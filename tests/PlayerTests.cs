@@ -42,16 +42,17 @@ public class PlayerTests
         Assert.True(transform.TransformDirection(new Vector3(0, 0, 1)).x * side > 0.3f);
     }
 
-    [Fact]
-    public void InTheAirItFallsUnderGravityAndStopsOnTheGround()
+    [Theory]
+    [InlineData(100f)]
+    [InlineData(200f)]    // Pushed up, it falls no faster
+    public void InTheAirItFallsUnderGravityAndStopsOnTheGround(float y)
     {
         PlayerController player = Scene.Build();
-        Input.pressed = false;
-        Scene.Step(5);
+        Press(100, y, 5);
         // Each step adds 20 × 0.02 to the fall speed, then moves 0.02 s.
         Assert.Equal(1 - 0.008f * (1 + 2 + 3 + 4 + 5), player.transform.position.y, 4);
         Scene.Step(15);
-        Assert.Equal(Vector3.zero, player.transform.position);
+        Assert.Equal(0f, player.transform.position.y);
     }
 
     [Theory]
