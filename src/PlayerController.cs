@@ -27,23 +27,23 @@ public class PlayerController : MonoBehaviour
         // Angle in degrees, with 0 as straight up and positive to the right. A push at exactly
         // ±45, ±135 or ±180, or a force of 0.8 or less, matches no branch, so the character stays
         // put.
-        float halfAngleOfCone = joystickCircle.outputAngleRad * Mathf.Rad2Deg;
+        float outputAngle = joystickCircle.outputAngleRad * Mathf.Rad2Deg;
         float outputForce = joystickCircle.outputForce;
 
-        if (halfAngleOfCone > -45f && halfAngleOfCone < 45f && outputForce > 0.8f)    // UP operation
+        if (outputAngle > -45f && outputAngle < 45f && outputForce > 0.8f)    // UP operation
         {
             UpOperation();
         }
-        else if (halfAngleOfCone > 45f && halfAngleOfCone < 135f && outputForce > 0.8f)    // RIGHT operation
+        else if (outputAngle > 45f && outputAngle < 135f && outputForce > 0.8f)    // RIGHT operation
         {
             RightOperation();
         }
-        else if (halfAngleOfCone > -135f && halfAngleOfCone < -45f && outputForce > 0.8f)    // Left operation
+        else if (outputAngle > -135f && outputAngle < -45f && outputForce > 0.8f)    // Left operation
         {
             LeftOperation();
         }
-        else if ((halfAngleOfCone < -135f && halfAngleOfCone > -180f && outputForce > 0.8f) ||
-                 (halfAngleOfCone > 135f && halfAngleOfCone < 180f && outputForce > 0.8f))   // DOWN operation
+        else if ((outputAngle < -135f && outputAngle > -180f && outputForce > 0.8f) ||
+                 (outputAngle > 135f && outputAngle < 180f && outputForce > 0.8f))   // DOWN operation
         {
             DownOperation();
         }
